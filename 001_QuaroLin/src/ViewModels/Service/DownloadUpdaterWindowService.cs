@@ -1,0 +1,24 @@
+using QuaroLin.ViewModels.ETC;
+using QuaroLin.Views.SettingWindowTabs;
+using System.Windows;
+
+namespace QuaroLin.ViewModels.Service
+{
+    /// <summary>
+    /// アップデーターダウンロードウィンドウを扱う
+    /// </summary>
+    public class DownloadUpdaterWindowService : IDownloadUpdaterWindowService
+    {
+        private Window _Owner { get; }
+        public DownloadUpdaterWindowService(Window owner)
+        {
+            _Owner = owner;
+        }
+
+        public DownloadUpdaterResult Show()
+        {
+            var window = new UpdaterDownloadWindow();
+            return window.ShowDialogEx(_Owner);
+        }
+    }
+}
