@@ -35,7 +35,7 @@ namespace Rendatix.AppDevKit.UpdateCheck.WPF
             IEnumerable<FirmwareInformation> firmwareInformationList,
             IEnumerable<ApplicationsInformation> applicationInformationList,
             IWebProxy proxy = null,
-            InspectMode mode = InspectMode.NORMAL,
+            InspectMode mode = InspectMode.Off,
             CancellationToken? token = null)
         {
             // A new Windows environment is created on every call, so the language and OS version
@@ -55,7 +55,7 @@ namespace Rendatix.AppDevKit.UpdateCheck.WPF
             this UpdateChecker self,
             IEnumerable<FirmwareInformation> firmwareInformationList,
             IEnumerable<ApplicationsInformation> applicationInformationList,
-            InspectMode mode = InspectMode.NORMAL,
+            InspectMode mode = InspectMode.Off,
             CancellationToken? token = null)
         {
             // When no proxy is given, the default system proxy with the user's credentials is
@@ -72,7 +72,7 @@ namespace Rendatix.AppDevKit.UpdateCheck.WPF
         /// <param name="token">キャンセルトークン</param>
         /// <returns>更新チェック結果</returns>
         public static Task<UpdateCheckResult> CheckUpdatesForUpdateFileAsnyc(this UpdateChecker self, IEnumerable<ApplicationsInformation> applicationInformationList,
-            IWebProxy proxy = null, InspectMode mode = InspectMode.NORMAL, CancellationToken? token = null)
+            IWebProxy proxy = null, InspectMode mode = InspectMode.Off, CancellationToken? token = null)
         {
             // A new Windows environment is created on every call. The proxy argument, null
             // included, is passed on unchanged.
@@ -89,7 +89,7 @@ namespace Rendatix.AppDevKit.UpdateCheck.WPF
         public static Task<UpdateCheckResult> CheckUpdatesForUpdateFileAsnyc(
             this UpdateChecker self,
             IEnumerable<ApplicationsInformation> applicationInformationList,
-            InspectMode mode = InspectMode.NORMAL,
+            InspectMode mode = InspectMode.Off,
             CancellationToken? token = null)
         {
             // When no proxy is given, the default system proxy with the user's credentials is
@@ -110,7 +110,7 @@ namespace Rendatix.AppDevKit.UpdateCheck.WPF
         /// <param name="token">キャンセルトークン</param>
         /// <returns><see cref="ApplicationsUpdateInformation"/></returns>
         public static Task<ApplicationsUpdateInformation> CheckUpdatesForUpdateFileAsnyc(this UpdateChecker self, ApplicationsInformation applicationInformation,
-        IWebProxy proxy = null, InspectMode mode = InspectMode.NORMAL, CancellationToken? token = null)
+        IWebProxy proxy = null, InspectMode mode = InspectMode.Off, CancellationToken? token = null)
         {
             // A new Windows environment is created on every call. The proxy argument, null
             // included, is passed on unchanged.
@@ -129,7 +129,7 @@ namespace Rendatix.AppDevKit.UpdateCheck.WPF
         /// <param name="token">キャンセルトークン</param>
         /// <returns><see cref="ApplicationsUpdateInformation"/></returns>
         public static Task<ApplicationsUpdateInformation> CheckUpdatesForUpdateFileAsnyc(this UpdateChecker self, ApplicationsInformation applicationInformation,
-            InspectMode mode = InspectMode.NORMAL, CancellationToken? token = null)
+            InspectMode mode = InspectMode.Off, CancellationToken? token = null)
         {
             // When no proxy is given, the default system proxy with the user's credentials is
             // used. Creating it also updates the shared default proxy's credentials.

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using System.IO;
 using System.Text;
 
-namespace QuaroLin.Models.SeverCommunication.ToUpdateServer
+namespace Rendatix.AppDevKit.UpdateCheck.Communication
 {
     internal static class HttpClientExtensions
     {

@@ -1,0 +1,8 @@
+namespace Rendatix.AppDevKit.UpdateCheck.Models
+{
+    public enum UpdateCheckResultType
+    {
+        UpdateExists,
+        UpdateDoesnotExist,
+    }
+}
