@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace StandInServer
@@ -28,8 +29,8 @@ namespace StandInServer
             using (var server = new StandInServer(int.Parse(args[0]), folder))
             {
                 server.Start();
-                Console.WriteLine($"Stand-in server on port {args[0]}, data in {folder}. Enter ends it.");
-                Console.ReadLine();
+                Console.WriteLine($"Stand-in server on port {args[0]}, data in {folder}. Ctrl+C ends it.");
+                Thread.Sleep(Timeout.Infinite);
             }
         }
 

@@ -21,7 +21,7 @@ namespace QuaroLin.Views.SettingWindowTabs
             // UseProxy needs this on load; the cast throws if DataContext isn't this view model.
             if (((SettingUserControlViewModel)DataContext).WebProxyType.Value == WebProxySettingType.UseProxy)
             {
-                (Resources["DisplayProxySettingStoryboard"] as System.Windows.Media.Animation.Storyboard)?.Begin();
+                (Resources["DisplayProxySettingStoryboard"] as System.Windows.Media.Animation.Storyboard)?.Begin(this);
             }
         }
     }

@@ -8,9 +8,6 @@ using Rendatix.AppDevKit.UpdateCheck;
 using Rendatix.AppDevKit.UpdateCheck.Communication;
 using Rendatix.AppDevKit.UpdateCheck.Models;
 using Rendatix.AppDevKit.UpdateCheck.Models.Applications;
-using Rendatix.AppDevKit.UpdateCheck.Models.LanguageCode;
-using Rendatix.AppDevKit.UpdateCheck.Models.SupportedOSFilter;
-using Rendatix.AppDevKit.UpdateCheck.Models.UpdateContent;
 using Rendatix.AppDevKit.UpdateCheck.WPF;
 using Livet;
 
@@ -84,11 +81,11 @@ namespace QuaroLin.Models.SeverCommunication.ToUpdateServer
 
         private async Task<string> QueryUpaterUrl(IWebProxy proxy, bool IsInspectMode , CancellationToken? token = null)
         {         
-            var updateInspectMode =  IsInspectMode ? InspectMode.Enable : InspectMode.Disable;
+            var updateInspectMode =  IsInspectMode ? InspectMode.Enable : InspectMode.Off;
             var information = await new UpdateChecker()
                 .CheckUpdatesForUpdateFileAsnyc(_ApplicationsInformation, proxy, updateInspectMode, token);
 
-            if (information?.UpdateCheckResults?.FirstOrDefault().Value?.Result == UpdateCheckResultType.Exist)
+            if (information?.UpdateCheckResults?.FirstOrDefault().Value?.Result == UpdateCheckResultType.UpdateExists)
               return information?.UpdateCheckResults?.FirstOrDefault().Value?.URL;
             return null;          
 
