@@ -34,12 +34,12 @@ namespace StandInServer
                 var catalog = ReadCatalog(request.InspectMode);
                 var response = new ResponseInfoForUpdateTool
                 {
-                    Firmwares = request.Firmwares.Select(f => ToResponseItem(f.OrderNumber, FindUpdate(
+                    Firmwares = request.Firmwares.Select(f => FindUpdate(new ResponseItem { OrderNumber = f.OrderNumber },
                         catalog.Elements("Firmware").Where(e => (string)e.Attribute("ModelName") == f.ModelName && (string)e.Attribute("FirmwareID") == f.FirmwareID),
-                        f.Version, baseUrl))).ToList(),
-                    Applications = request.Applications.Select(a => ToResponseItem(a.OrderNumber, FindUpdate(
+                        f.Version, baseUrl)).ToList(),
+                    Applications = request.Applications.Select(a => FindUpdate(new ResponseItem { OrderNumber = a.OrderNumber },
                         catalog.Elements("Application").Where(e => (string)e.Attribute("Name") == a.Name && (string)e.Attribute("VersionKey") == a.VersionKey),
-                        a.Version, baseUrl))).ToList(),
+                        a.Version, baseUrl)).ToList(),
                 };
                 Reply(context, 200, response.ToXMLString(), "text/xml");
                 return true;
@@ -49,7 +49,7 @@ namespace StandInServer
                 var request = XMLSerializerHelper.Deserialize<RequestInfoForAppliUpdateFile>(ReadBody(context));
                 var entries = ReadCatalog(request.InspectMode).Elements("Application")
                     .Where(e => (string)e.Attribute("Name") == request.Name && (string)e.Attribute("VersionKey") == request.VersionKey);
-                var response = new ResponseInfoForAppliUpdateFile { UpdateInfo = FindUpdate(entries, request.Version, baseUrl) };
+                var response = new ResponseInfoForAppliUpdateFile { UpdateInfo = FindUpdate(new AppliUpdateInfo(), entries, request.Version, baseUrl) };
                 Reply(context, 200, response.ToXMLString(), "text/xml");
                 return true;
             }
@@ -74,24 +74,15 @@ namespace StandInServer
             return catalog;
         }
 
-        /// <summary>The newest of the entries if it is newer than the version, else "no update" with empty path and version.</summary>
-        private static AppliUpdateInfo FindUpdate(IEnumerable<XElement> entries, string version, string baseUrl)
+        /// <summary>Fills in the newest of the entries if it is newer than the version, else "no update" with empty path and version.</summary>
+        private static T FindUpdate<T>(T info, IEnumerable<XElement> entries, string version, string baseUrl) where T : AppliUpdateInfo
         {
             var newest = entries.OrderByDescending(e => (string)e.Attribute("LatestVersion"), Comparer<string>.Create(CompareVersions)).FirstOrDefault();
-            if (newest == null || CompareVersions((string)newest.Attribute("LatestVersion"), version) <= 0)
-                return new AppliUpdateInfo { VersionCheck = VersionCheckResult.UpdateDoesnotExist, Path = string.Empty, LatestVersion = string.Empty };
-
-            return new AppliUpdateInfo
-            {
-                VersionCheck = VersionCheckResult.UpdateExists,
-                Path = $"{baseUrl}/files/{Uri.EscapeDataString((string)newest.Attribute("File"))}",
-                LatestVersion = (string)newest.Attribute("LatestVersion"),
-            };
-        }
-
-        private static ResponseItem ToResponseItem(int orderNumber, AppliUpdateInfo info)
-        {
-            return new ResponseItem { OrderNumber = orderNumber, VersionCheck = info.VersionCheck, Path = info.Path, LatestVersion = info.LatestVersion };
+            var exists = newest != null && CompareVersions((string)newest.Attribute("LatestVersion"), version) > 0;
+            info.VersionCheck = exists ? VersionCheckResult.UpdateExists : VersionCheckResult.UpdateDoesnotExist;
+            info.Path = exists ? $"{baseUrl}/files/{Uri.EscapeDataString((string)newest.Attribute("File"))}" : string.Empty;
+            info.LatestVersion = exists ? (string)newest.Attribute("LatestVersion") : string.Empty;
+            return info;
         }
 
         /// <summary>System.Version order where both parse, else ordinal string order.</summary>

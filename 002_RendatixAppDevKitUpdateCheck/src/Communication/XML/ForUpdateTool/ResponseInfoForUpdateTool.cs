@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Rendatix.AppDevKit.UpdateCheck.Communication.XML.Common;
+using Rendatix.AppDevKit.UpdateCheck.Communication.XML.ForUpdateFile.ForApplication;
 
 namespace Rendatix.AppDevKit.UpdateCheck.Communication.XML.ForUpdateTool
 {
@@ -23,18 +24,12 @@ namespace Rendatix.AppDevKit.UpdateCheck.Communication.XML.ForUpdateTool
         }
     }
 
-    public class ResponseItem
+    /// <summary>
+    /// One entry: the answer for the item with this order number.
+    /// </summary>
+    public class ResponseItem : AppliUpdateInfo
     {
         [XmlAttribute]
         public int OrderNumber { get; set; }
-
-        [XmlAttribute]
-        public VersionCheckResult VersionCheck { get; set; }
-
-        [XmlAttribute]
-        public string Path { get; set; }
-
-        [XmlAttribute]
-        public string LatestVersion { get; set; }
     }
 }
