@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Microsoft.Win32;
 using QuaroLin.Models;
@@ -14,6 +15,7 @@ using QuaroLin.Models.SeverCommunication.ToShindankun;
 using QuaroLin.Models.SeverCommunication.ToUpdateServer;
 using QuaroLin.Models.Settings;
 using QuaroLin.Properties;
+using QuaroLin.SeverCommunication.Common;
 using QuaroLin.ViewModels;
 using QuaroLin.ViewModels.ETC;
 using Xunit;
@@ -46,6 +48,9 @@ PageCount=7
 Driver=Rendatix C series
 Port=USB003
 State=Busy
+[Rendatix PC-FAX]
+Driver=Rendatix PC-FAX v.2
+Port=BRPCFX:
 [Other]
 Driver=Other maker
 Port=LPT1
@@ -167,6 +172,14 @@ Port=LPT1
             Assert.Null(Registry.GetValue(runKey, "ShindanKun", null));
         }
 
+        // Direct goes without a proxy; a proxy server without its port falls back to the system's proxy.
+        [Fact]
+        public void ProxySettingGivesTheProxy()
+        {
+            Assert.Null(new WebProxySettings { Type = WebProxySettingType.Direct }.CreateWebProxy());
+            Assert.Same(System.Net.WebRequest.DefaultWebProxy, new WebProxySettings { Type = WebProxySettingType.UseProxy, URL = "127.0.0.1" }.CreateWebProxy());
+        }
+
         // P4: test connection through the proxy setting.
         [Fact]
         public async Task TestConnectionShowsSuccessOrFailure()
@@ -220,10 +233,17 @@ Port=LPT1
         [Fact]
         public async Task ManualSendAndSave()
         {
-            var proxy = new System.Net.WebProxy("127.0.0.1", int.Parse(Port));
-            var row = new CheckboxedPrinterDevice(Printer("Rendatix B"), new CommunicationToDeviceServiceCreater(), new CommunicationToShindankunCreater(), LatestUploadDateManager.Instance, proxy);
-            Assert.True(await row.QueryDiagnosisDataInformationAndUploadAsync(TimeSpan.Zero));
-            Assert.Equal(Resources.ConnectionSucceeded, row.Result.Value);
+            SaveProxy(Port);
+            var viewModel = new ManuallyDeivceSelectionUserControlViewModel();
+            Assert.Equal(new[] { "Rendatix A", "Rendatix B", "Rendatix C" }, viewModel.Devices.Select(d => d.PrinterName));
+            Assert.False(viewModel.SendToServerCommand.CanExecute());
+
+            var row = viewModel.Devices[1];
+            row.IsChecked.Value = true;
+            var result = new TaskCompletionSource<string>();
+            row.Result.Where(r => !string.IsNullOrEmpty(r)).Subscribe(r => result.TrySetResult(r));
+            viewModel.SendToServerCommand.Execute();
+            Assert.Equal(Resources.ConnectionSucceeded, await result.Task);
             Assert.Contains("SB-002", Assert.Single(Uploads()));
 
             var folder = new QuaroLin.Models.PC.FileSystem.DiagnosisFileCreater().CreateFolder(server.DataFolder);
@@ -231,7 +251,7 @@ Port=LPT1
             Assert.Equal(Resources.SaveSucceeded, row.Result.Value);
             Assert.Equal("Serial=SB-002\r\nPageCount=7", File.ReadAllText(Path.Combine(folder, "Rendatix B.txt")));
 
-            var busy = new CheckboxedPrinterDevice(Printer("Rendatix C"), new CommunicationToDeviceServiceCreater(), new CommunicationToShindankunCreater(), LatestUploadDateManager.Instance, proxy);
+            var busy = viewModel.Devices[2];
             Assert.False(await busy.QueryDiagnosisDataInformationAndUploadAsync(TimeSpan.Zero));
             Assert.Equal(Resources.DeviceError, busy.Result.Value);
         }
