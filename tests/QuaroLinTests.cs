@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Microsoft.Win32;
@@ -18,6 +19,7 @@ using QuaroLin.Properties;
 using QuaroLin.SeverCommunication.Common;
 using QuaroLin.ViewModels;
 using QuaroLin.ViewModels.ETC;
+using Reactive.Bindings;
 using Xunit;
 
 namespace Tests
@@ -60,6 +62,9 @@ Port=LPT1
 
         public QuaroLinTests()
         {
+            // Under xunit the synchronization context posts, so a new view model's commands could still show
+            // their first CanExecute when read; the WPF dispatcher delivers it before any click.
+            ReactivePropertyScheduler.SetDefault(ImmediateScheduler.Instance);
             var printersFile = Path.Combine(server.DataFolder, "printers.txt");
             File.WriteAllText(printersFile, Printers);
             File.WriteAllText(Path.Combine(server.DataFolder, "drivers.txt"), "Rendatix A series\n");
