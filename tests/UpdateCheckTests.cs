@@ -66,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task L1_UpdateToolCheckGivesOneResultPerItemAndIgnoresInspectMode()
+        public async Task L1_UpdateToolCheckGivesOneResultPerItemInInspectMode()
         {
             var result = await new UpdateChecker().CheckUpdatesForUpdateToolAsnyc(
                 new[] { new FirmwareInformation("RX-1000", "MAIN", "1.00"), new FirmwareInformation("RX-2000", "MAIN", "1.00") },
@@ -76,8 +76,8 @@ namespace Tests
             AssertUpdate(result.FirmwareUpdateInformations[0].Value, "Firm.bin", "1.10");
             AssertNoUpdate(result.FirmwareUpdateInformations[1].Value);
             var application = result.ApplicationUpdateInformations.Single().UpdateCheckResults;
-            // The update-tool request is always sent in InspectMode.Off: the inspect-only 1.2.0.0 is not offered.
-            AssertUpdate(application[0].Value, "Setup.exe", "1.1.0.0");
+            // The request is sent in the caller's inspect mode: the inspect-only 1.2.0.0 is offered.
+            AssertUpdate(application[0].Value, "Setup.exe", "1.2.0.0");
             AssertNoUpdate(application[1].Value);
         }
 

@@ -40,8 +40,7 @@ namespace Rendatix.AppDevKit.UpdateCheck
 
         /// <summary>
         /// Null firmware or application lists become empty lists, so one category can be checked
-        /// without the other. The mode argument is not applied here; the request is always built
-        /// with InspectMode.Off.
+        /// without the other.
         /// </summary>
         public async Task<UpdateCheckResult> CheckUpdatesForUpdateToolAsnyc(
             IEnumerable<FirmwareInformation> firmwareInformationList,
@@ -55,7 +54,7 @@ namespace Rendatix.AppDevKit.UpdateCheck
             var applications = applicationInformationList?.ToApplicationInformationWithOrderNumber() ?? new List<ApplicationsInformationWithOrderNumber>();
 
             var requestInfo = new RequestInfoForUpdateToolCreater()
-                .CreateRequestInfo(firmwares, applications, osEnviroment, InspectMode.Off);
+                .CreateRequestInfo(firmwares, applications, osEnviroment, mode);
 
             var requestXML = requestInfo.ToXMLString();
 
