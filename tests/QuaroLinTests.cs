@@ -4,7 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Threading;
 using Microsoft.Win32;
 using QuaroLin.Models;
 using QuaroLin.Models.AppUpdate;
@@ -216,6 +218,35 @@ Port=LPT1
             File.Delete(result.UpdaterPath);
 
             Assert.Equal(DownloadUpdaterResult.ResultType.Cancel, (await Download(cancel: true)).Type);
+        }
+
+        // P5: the version tab's update check on opening; an unreachable server leaves no unobserved exception.
+        [Fact]
+        public async Task UpdateCheckOnOpeningHandlesAnUnreachableServer()
+        {
+            var unobserved = 0;
+            EventHandler<UnobservedTaskExceptionEventArgs> count = (s, e) =>
+            {
+                if (e.Exception.ToString().Contains(nameof(CommunicationToUpdateServer))) Interlocked.Increment(ref unobserved);
+            };
+            TaskScheduler.UnobservedTaskException += count;
+            Environment.SetEnvironmentVariable("UPDATE_SERVER_URL", "http://127.0.0.1:1");
+            var thread = new Thread(() =>
+            {
+                // The view model observes on the dispatcher of the thread that makes it.
+                var dispatcher = Dispatcher.CurrentDispatcher;
+                new VersionUserControlViewModel(null);
+            });
+            thread.Start();
+            thread.Join();
+            for (var i = 0; i < 20 && unobserved == 0; i++)
+            {
+                await Task.Delay(100);
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
+            TaskScheduler.UnobservedTaskException -= count;
+            Assert.Equal(0, unobserved);
         }
 
         private void WriteCatalog(string version)

@@ -84,6 +84,7 @@ namespace QuaroLin.ViewModels
                 if (result.Type == DownloadUpdaterResult.ResultType.Error)
                 {
                     UpdateResultMessage.Value= Resources.FailedToDownload;
+                    return;
                 }
 
                 using(Process.Start(result.UpdaterPath))
@@ -94,6 +95,7 @@ namespace QuaroLin.ViewModels
             }
             catch
             {
+                UpdateResultMessage.Value = Resources.Error;
                 GC.Collect();
             }
         }
@@ -110,7 +112,7 @@ namespace QuaroLin.ViewModels
                     .Subscribe(isNeedToUpdate =>
                     {
                         if (isNeedToUpdate) UpdateStatus.Value = UpdateState.NeedToUpdate;
-                    });
+                    }, _ => { });
             }
             catch { }
         }

@@ -35,7 +35,7 @@ namespace QuaroLin.SeverCommunication.ToShindankun
 
             var logText = deviceData.dataGroups
                 .Select(p => $"{p.tag}={p.data}\r\n")
-                .Aggregate((p, q) => p + q);
+                .Aggregate(string.Empty, (p, q) => p + q);
 
             var communication = CreateCommunication();
             return communication.PostDeviceDataAsync(deviceData,WebProxy, cancelleationToken);

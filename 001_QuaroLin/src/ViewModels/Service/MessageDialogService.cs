@@ -5,11 +5,14 @@ namespace QuaroLin.ViewModels.Service
 {
     public class MessageDialogService : IMessageDialogService
     {
-        private Window Owner { get; }
+        // The owner is looked up at each dialog: a control has no window until it is shown.
+        private Window Owner => Window.GetWindow(OwnerElement);
 
-        public MessageDialogService(Window owner)
+        private DependencyObject OwnerElement { get; }
+
+        public MessageDialogService(DependencyObject owner)
         {
-            Owner = owner;
+            OwnerElement = owner;
         }
 
         public MessageBoxResult DisplayMessageBox(string message)

@@ -11,7 +11,7 @@ namespace QuaroLin.Models.SeverCommunication.ToUpdateServer
         public IObservable<DownloadResult> DownloadAsObservable(IWebProxy proxy, string url, string filePath, CancellationToken? token = null)
             
         {
-            var subject = new Subject<DownloadResult>();
+            var subject = new AsyncSubject<DownloadResult>();
             var client = CreateWebClient(proxy);
 
             client.DownloadFileCompleted += (s, e) =>

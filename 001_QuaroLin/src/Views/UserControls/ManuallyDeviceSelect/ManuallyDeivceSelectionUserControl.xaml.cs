@@ -9,7 +9,7 @@ namespace QuaroLin.Views.UserControls.ManuallyDeviceSelect
 	{
 		public ManuallyDeivceSelectionUserControl()
 		{
-			var messageDialogService = new MessageDialogService(Window.GetWindow(this));
+			var messageDialogService = new MessageDialogService(this);
 
 			// DataContext is set before InitializeComponent, so bindings find this view model from
 			// the start.
