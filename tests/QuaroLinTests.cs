@@ -28,7 +28,7 @@ namespace Tests
 {
 
     /// <summary>
-    /// QuaroLin's jobs through its own classes, against the stand-in server and a printers file
+    /// QuaroLin through its own classes, against the stand-in server and a printers file
     /// written here. Settings and records live in Mono's emulated registry (HOME is moved by the
     /// test command) and are removed after each test.
     /// </summary>
@@ -103,7 +103,7 @@ Port=LPT1
             return new PrinterEnumerator().EnumRendatixPrinterDevices().Single(p => p.BasicInformation.PrinterName == name);
         }
 
-        // P3: the start checks each unconfirmed maker printer; the monitor's upload reaches the server.
+        // The start checks each unconfirmed maker printer; the monitor's upload reaches the server.
         [Fact]
         public async Task AutomaticUploadChecksSupportThenUploadsSupportedPrinters()
         {
@@ -157,7 +157,7 @@ Port=LPT1
             Assert.False(new NeedUpdateChecker().IsNeedToUpload("Rendatix A", manager));
         }
 
-        // P4: every edit is saved at once; start automatically registers and removes the Run entry.
+        // Every edit is saved at once; start automatically registers and removes the Run entry.
         [Fact]
         public void SettingsAreSavedAtOnceAndAutoStartRegistersTheProgram()
         {
@@ -187,7 +187,7 @@ Port=LPT1
             Assert.Same(System.Net.WebRequest.DefaultWebProxy, new WebProxySettings { Type = WebProxySettingType.UseProxy, URL = "127.0.0.1" }.CreateWebProxy());
         }
 
-        // P4: test connection through the proxy setting.
+        // Test connection through the proxy setting.
         [Fact]
         public async Task TestConnectionShowsSuccessOrFailure()
         {
@@ -202,7 +202,7 @@ Port=LPT1
             Assert.Equal(Resources.FailServer, viewModel.CommunicationTestResult.Value);
         }
 
-        // P5: an update is found for an older version only; the updater is downloaded, or cancelled.
+        // An update is found for an older version only; the updater is downloaded, or cancelled.
         [Fact]
         public async Task UpdateCheckAndUpdaterDownload()
         {
@@ -220,7 +220,7 @@ Port=LPT1
             Assert.Equal(DownloadUpdaterResult.ResultType.Cancel, (await Download(cancel: true)).Type);
         }
 
-        // P5: the version tab's update check on opening; an unreachable server leaves no unobserved exception.
+        // The version tab's update check on opening; an unreachable server leaves no unobserved exception.
         [Fact]
         public async Task UpdateCheckOnOpeningHandlesAnUnreachableServer()
         {
@@ -265,7 +265,7 @@ Port=LPT1
             return await result.Task;
         }
 
-        // P6: ticked rows are sent or saved; a busy printer shows a device error.
+        // Ticked rows are sent or saved; a busy printer shows a device error.
         [Fact]
         public async Task ManualSendAndSave()
         {
@@ -292,7 +292,7 @@ Port=LPT1
             Assert.Equal(Resources.DeviceError, busy.Result.Value);
         }
 
-        // P2: each command-line option asks for the settings window (or not) and sets the self-update flag.
+        // Each command-line option asks for the settings window (or not) and sets the self-update flag.
         [Theory]
         [InlineData("/AUTORUN", true, null, false)]
         [InlineData("/installer", true, true, true)]

@@ -19,7 +19,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The update-check jobs L1-L4 against the stand-in server. UPDATE_SERVER_URL is set for the
+    /// Update checks, downloads and logging against the stand-in server. UPDATE_SERVER_URL is set for the
     /// process, so every class that sets it shares the "StandInServer" collection (no parallel runs).
     /// </summary>
     [Collection("StandInServer")]
@@ -66,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task L1_UpdateToolCheckGivesOneResultPerItemInInspectMode()
+        public async Task UpdateToolCheckGivesOneResultPerItemInInspectMode()
         {
             var result = await new UpdateChecker().CheckUpdatesForUpdateToolAsnyc(
                 new[] { new FirmwareInformation("RX-1000", "MAIN", "1.00"), new FirmwareInformation("RX-2000", "MAIN", "1.00") },
@@ -82,7 +82,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task L2_UpdateFileCheckGivesOneResultPerVersionKeyInInspectMode()
+        public async Task UpdateFileCheckGivesOneResultPerVersionKeyInInspectMode()
         {
             var result = await new UpdateChecker().CheckUpdatesForUpdateFileAsnyc(new[] { Shindan("1.0.0.0", "2.0") }, (IWebProxy)null, InspectMode.Enable);
 
@@ -94,7 +94,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task L3_DownloadGivesTheFileAsBytesAndAsStream()
+        public async Task DownloadGivesTheFileAsBytesAndAsStream()
         {
             server.WriteFile("files/Setup.exe", "stand-in setup");
             var url = $"{server.Url}/files/Setup.exe";
@@ -109,7 +109,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task L4_EveryRequestAndReplyGoesToTheLogger()
+        public async Task EveryRequestAndReplyGoesToTheLogger()
         {
             var logger = new RecordingLogger();
             var application = new ApplicationsInformation("Shindan", "0001", "0408", new ApplicationVersion("Shindan", "1.0.0.0"));

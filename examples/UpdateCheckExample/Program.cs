@@ -13,8 +13,8 @@ namespace UpdateCheckExample
 {
     /// <summary>
     /// Checks the items given on the command line against the update server (UPDATE_SERVER_URL, e.g.
-    /// http://127.0.0.1:8990, points it at the stand-in): L1 all items for the update tool, L2 the first
-    /// application's update files, L3 downloads the first update file found.
+    /// http://127.0.0.1:8990, points it at the stand-in): all items for the update tool, the first application's
+    /// update files, then downloads the first update file found.
     /// </summary>
     public static class Program
     {
@@ -41,7 +41,7 @@ namespace UpdateCheckExample
         {
             var checker = new UpdateChecker();
 
-            Console.WriteLine("L1 update tool check:");
+            Console.WriteLine("Update tool check:");
             var result = await checker.CheckUpdatesForUpdateToolAsnyc(firmwares, applications, InspectMode.Off);
             foreach (var firmware in result.FirmwareUpdateInformations)
                 Print($"fw {firmware.Key.ModelName} {firmware.Key.FirmwareID} {firmware.Key.Version}", firmware.Value);
@@ -51,7 +51,7 @@ namespace UpdateCheckExample
             var urls = result.FirmwareUpdateInformations.Select(f => f.Value.URL).ToList();
             if (applications.Length > 0)
             {
-                Console.WriteLine($"L2 update file check of {applications[0].Name}:");
+                Console.WriteLine($"Update file check of {applications[0].Name}:");
                 var application = await checker.CheckUpdatesForUpdateFileAsnyc(applications[0], InspectMode.Off);
                 foreach (var version in application.UpdateCheckResults)
                     Print($"app {version.Key.Key} {version.Key.Version}", version.Value);
@@ -64,7 +64,7 @@ namespace UpdateCheckExample
                 var bytes = await checker.DownloadFileAsyncByByteArray(url);
                 var file = Path.Combine(Path.GetTempPath(), Path.GetFileName(new Uri(url).LocalPath));
                 File.WriteAllBytes(file, bytes);
-                Console.WriteLine($"L3 downloaded {url}: {bytes.Length} bytes, saved as {file}");
+                Console.WriteLine($"Downloaded {url}: {bytes.Length} bytes, saved as {file}");
             }
         }
 
