@@ -72,9 +72,7 @@ namespace Rendatix.AppDevKit.UpdateCheck
             var updateFirmwares = firmwares.ToUpdateInformation(responseInfo);
             var updateApplications = applications.ToUpdateInformation(responseInfo);
 
-            var result = new UpdateCheckResult(updateFirmwares, updateApplications);
-
-            return result;
+            return new UpdateCheckResult(updateFirmwares, updateApplications);
         }
 
         /// <summary>
@@ -91,9 +89,7 @@ namespace Rendatix.AppDevKit.UpdateCheck
             var tasks = applicationInformationList.Select(a => this.CheckUpdatesForUpdateFileAsnyc(a, osEnviroment, proxy, mode, token));
             var results = await Task.WhenAll(tasks).ConfigureAwait(false);
 
-            var result = new UpdateCheckResult(results);
-
-            return result;
+            return new UpdateCheckResult(results);
         }
 
         public async Task<ApplicationsUpdateInformation> CheckUpdatesForUpdateFileAsnyc(
@@ -122,9 +118,7 @@ namespace Rendatix.AppDevKit.UpdateCheck
                 updateInformations.Add(new KeyValuePair<ApplicationVersion, UpdateInformation>(requestInfo.Key, updateInfo));
             }
 
-            var result = new ApplicationsUpdateInformation(applicationInformation, updateInformations);
-
-            return result;
+            return new ApplicationsUpdateInformation(applicationInformation, updateInformations);
 
         }
 
@@ -159,9 +153,7 @@ namespace Rendatix.AppDevKit.UpdateCheck
 
             this.Logger?.WriteXML(responseXML, "Response");
 
-            var responseInfo = responseXML.ToResponseInfoForAppliUpdateFile();
-
-            return responseInfo;
+            return responseXML.ToResponseInfoForAppliUpdateFile();
         }
 
         /// <summary>

@@ -37,8 +37,7 @@ namespace QuaroLin.ViewModels
 
         private async Task<DiagnosisData> QueryDiagnosisDataInformation(CancellationToken? token = null)
         {
-            var result = await CommunicationManager.QueryDiagnosisDataInformationAsync(true,token);
-            return result;
+            return await CommunicationManager.QueryDiagnosisDataInformationAsync(true,token);
 
         }
 
@@ -97,9 +96,8 @@ namespace QuaroLin.ViewModels
 
                 //ファイル作成
 
-                var fileCreater = new Models.PC.FileSystem.DiagnosisFileCreater();
                 // The file holds the raw response text as the printer returned it.
-                fileCreater.CreateLogFile(folderPath: folderPath, basicInfo: CommunicationManager.Device.BasicInformation, rawText: diagnosisData.RawResponseData);
+                new Models.PC.FileSystem.DiagnosisFileCreater().CreateLogFile(folderPath: folderPath, basicInfo: CommunicationManager.Device.BasicInformation, rawText: diagnosisData.RawResponseData);
                 this.Result.Value = Properties.Resources.SaveSucceeded;
 
                 return true;

@@ -58,8 +58,7 @@ namespace QuaroLin.ViewModels
             {
                 try
                 {
-                    var fileCreater = new Models.PC.FileSystem.DiagnosisFileCreater();
-                    var folderPath = fileCreater.CreateFolder(path);
+                    var folderPath = new Models.PC.FileSystem.DiagnosisFileCreater().CreateFolder(path);
     
                     // The catch covers only the setup; the pipeline runs after Subscribe returns.
                     // Each device call catches its own errors and returns false.

@@ -119,8 +119,7 @@ namespace QuaroLin.ViewModels
 
         private IWebProxy GetProxy()
         {
-            var setting = new SettingsManager();
-            return setting.GetWebProxy();
+            return new SettingsManager().GetWebProxy();
         }
     }
 }

@@ -33,12 +33,7 @@ namespace QuaroLin.SeverCommunication.ToShindankun
         {
             var deviceData = DiagnosisDataConveter.ToDeviceData(diagnosisData);
 
-            var logText = deviceData.dataGroups
-                .Select(p => $"{p.tag}={p.data}\r\n")
-                .Aggregate(string.Empty, (p, q) => p + q);
-
-            var communication = CreateCommunication();
-            return communication.PostDeviceDataAsync(deviceData,WebProxy, cancelleationToken);
+            return CreateCommunication().PostDeviceDataAsync(deviceData,WebProxy, cancelleationToken);
         }
 
         //テスト用URL
@@ -61,8 +56,7 @@ namespace QuaroLin.SeverCommunication.ToShindankun
                 }).ToList(),
             };
 
-            var communication = CreateCommunication();
-            return communication.QueryDeviceListAsync(driverList, ListQueryType.LivedriverState, WebProxy, cancelleationToken);
+            return CreateCommunication().QueryDeviceListAsync(driverList, ListQueryType.LivedriverState, WebProxy, cancelleationToken);
         }
 
         /// <summary>
@@ -73,8 +67,7 @@ namespace QuaroLin.SeverCommunication.ToShindankun
             //指定のドライバ名
             var result = await QueryCheckedDriverListAsync(new []{ driverName }, cancelleationToken);
 
-            var first = result?.drivers?.FirstOrDefault()?.targeted;
-            return first == true;
+            return result?.drivers?.FirstOrDefault()?.targeted == true;
         }
 
         /// <summary>
@@ -83,7 +76,7 @@ namespace QuaroLin.SeverCommunication.ToShindankun
         public async Task<bool> CanCommunicationAsync(CancellationToken? cancelleationToken = null)
         {
             const string queryName = "Communication_Test";
-            var result= await QueryCheckedAsync(queryName, cancelleationToken);
+            await QueryCheckedAsync(queryName, cancelleationToken);
 
             return true;
         }

@@ -18,7 +18,7 @@ namespace QuaroLin.SeverCommunication.ToShindankun
         /// <returns>HttpContentにすれば診断データのContentになる</returns>
         public static DeviceData ToDeviceData(this DiagnosisData diagnosisData)
         {
-            var summary = new DeviceData
+            return new DeviceData
             {
                 serial = diagnosisData.Serial,
                 model = diagnosisData.ModelName,
@@ -26,8 +26,6 @@ namespace QuaroLin.SeverCommunication.ToShindankun
                 deviceCountry = diagnosisData.Country,
                 dataGroups = ToTagData(diagnosisData.DataList),
             };
-
-            return summary;
         }
 
         /// <summary>

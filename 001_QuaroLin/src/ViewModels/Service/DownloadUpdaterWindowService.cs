@@ -17,8 +17,7 @@ namespace QuaroLin.ViewModels.Service
 
         public DownloadUpdaterResult Show()
         {
-            var window = new UpdaterDownloadWindow();
-            return window.ShowDialogEx(_Owner);
+            return new UpdaterDownloadWindow().ShowDialogEx(_Owner);
         }
     }
 }

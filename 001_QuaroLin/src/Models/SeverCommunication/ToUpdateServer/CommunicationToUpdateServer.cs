@@ -46,8 +46,7 @@ namespace QuaroLin.Models.SeverCommunication.ToUpdateServer
             var count= 0;
             while (true)
             {
-                Downloader downloader = new Downloader();
-                var result = await downloader.DownloadAsObservable(proxy, url, save_file, token).ToTask();
+                var result = await new Downloader().DownloadAsObservable(proxy, url, save_file, token).ToTask();
                 switch (result.Result)
                 {
                     case DownloadResult.ResultType.Success:
