@@ -30,9 +30,9 @@ namespace QuaroLin.Views
 			// be created there.
 			viewModel.DisplaySettingWindow
 				.ObserveOnDispatcher()
-				.Subscribe(isUpdatingNow =>
+				.Subscribe(displayVersionTabFirst =>
 				{
-					DisplaySettingWindow(isUpdatingNow);
+					DisplaySettingWindow(displayVersionTabFirst);
 				});
 			InitializeComponent();
 		}

@@ -5,7 +5,6 @@ using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using IMouseEventArgs = System.Windows.Forms.MouseEventArgs;
 
 #endregion
 

@@ -16,9 +16,9 @@ namespace QuaroLin.Models.SeverCommunication.ToUpdateServer
         public static void CreateInspectModeFile()
         {
             if (IsInspectMode()) return;
-            using (var _ = new FileStream(GetInspectModeFilePath(), FileMode.Create))
+            using (var stream = new FileStream(GetInspectModeFilePath(), FileMode.Create))
             {
-                _.Close();
+                stream.Close();
             }
         }
 
