@@ -16,9 +16,8 @@ namespace QuaroLin.Models.SeverCommunication.ToUpdateServer
         public static void CreateInspectModeFile()
         {
             if (IsInspectMode()) return;
-            using (var stream = new FileStream(GetInspectModeFilePath(), FileMode.Create))
+            using (new FileStream(GetInspectModeFilePath(), FileMode.Create))
             {
-                stream.Close();
             }
         }
 
